@@ -43,9 +43,9 @@ namespace time_tracker.Controller
                     SQLiteCommand command = new SQLiteCommand();
                     command.Connection = connection;
                     command.CommandType = CommandType.Text;
-                    // `From` is compared with `>`, so an entry starting exactly at midnight of the
-                    // first day is not returned. Entries without an end are always left out here.
-                    String sql = "select * from " + TableName + " where  `From` > " + Helper.Sqlite.DateTime2Timestamp(dFrom) + " and  `To` <= " + Helper.Sqlite.DateTime2Timestamp(dTo) + " and  `To` is not NULL ";
+                    // `From` is compared with `>=`, so an entry starting exactly at midnight of the
+                    // first day is returned. Entries without an end are always left out here.
+                    String sql = "select * from " + TableName + " where  `From` >= " + Helper.Sqlite.DateTime2Timestamp(dFrom) + " and  `To` <= " + Helper.Sqlite.DateTime2Timestamp(dTo) + " and  `To` is not NULL ";
 
                     // A project with ID 0 or below is treated as no project filter.
                     if( onlyProject != null && onlyProject.ID>0 )

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace time_tracker.Models
+{
+    public class StatCollection : List<StatRow>
+    {
+    }
+}
