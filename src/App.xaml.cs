@@ -10,7 +10,7 @@ namespace time_tracker
 {
     /// <summary>
     /// The start: creates the database, stamps "PC an" for as long as the program runs, and opens
-    /// and closes the windows on the view models' messages.
+    /// and closes the windows and dialogs on the view models' messages.
     /// </summary>
     public partial class App : Application
     {
@@ -31,6 +31,7 @@ namespace time_tracker
             Messenger.Default.Register<AppCloseMessage>(this, (m) => Shutdown());
             Messenger.Default.Register<OpenEditWindowMessage>(this, (m) => OpenEditWindow(m.SelectedIndex));
             Messenger.Default.Register<EditWindowCloseMessage>(this, (m) => editWindow?.Close());
+            Messenger.Default.Register<DialogWindowOpenMessage>(this, (m) => new DialogWindow(m.Options) { Owner = editWindow }.ShowDialog());
 
             mainWindow = new MainWindow();
             if (new SettingController().getBoolParameter(SettingController.OPEN_AT_START))
@@ -61,10 +62,11 @@ namespace time_tracker
 
         /// <summary>
         /// An error that reaches the dispatcher is shown to the user, and the program goes on.
+        /// MVVM Light's commands call through reflection, so the message is the innermost one.
         /// </summary>
         private void Application_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            MessageBox.Show(e.Exception.Message, "Time-Tracker", MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(e.Exception.GetBaseException().Message, "Time-Tracker", MessageBoxButton.OK, MessageBoxImage.Error);
             e.Handled = true;
         }
     }

@@ -50,6 +50,13 @@ namespace time_tracker.Global
     {
     }
 
+    /// <summary>
+    /// Closes the open dialog window, after Speichern or Abbrechen.
+    /// </summary>
+    public class DialogWindowCloseMessage
+    {
+    }
+
     public class DialogWindowOpenMessage
     {
         public DialogWindowOpenMessage(DialogWindowOpenOptions options)
