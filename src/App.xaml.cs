@@ -15,7 +15,6 @@ namespace time_tracker
     public partial class App : Application
     {
         private TaskController taskController;
-        private MainWindow mainWindow;
         private EditWindow editWindow;
 
         protected override void OnStartup(StartupEventArgs e)
@@ -33,7 +32,7 @@ namespace time_tracker
             Messenger.Default.Register<EditWindowCloseMessage>(this, (m) => editWindow?.Close());
             Messenger.Default.Register<DialogWindowOpenMessage>(this, (m) => new DialogWindow(m.Options) { Owner = editWindow }.ShowDialog());
 
-            mainWindow = new MainWindow();
+            var mainWindow = new MainWindow();
             if (new SettingController().getBoolParameter(SettingController.OPEN_AT_START))
             {
                 mainWindow.Show();
