@@ -37,7 +37,7 @@ namespace time_tracker.Tests
             return project;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Directory.Delete(Path.GetDirectoryName(Param.DB_FILE), true);
         }

@@ -24,6 +24,12 @@ namespace time_tracker.Tests
             Messenger.Default.Register<DialogWindowCloseMessage>(this, (m) => sent.Add(m));
         }
 
+        public override void Dispose()
+        {
+            Messenger.Default.Unregister(this);
+            base.Dispose();
+        }
+
         [Fact]
         public void TaskPageSavesNewTaskOnlyOnSpeichern()
         {
@@ -47,7 +53,6 @@ namespace time_tracker.Tests
             Assert.Equal(new object[] { "Planung", 1, "Büro" }, new object[] { saved.Note, saved.Booked, saved.Location });
             Assert.IsType<TasksEditedMessage>(sent[1]);
             Assert.IsType<DialogWindowCloseMessage>(sent[2]);
-            Messenger.Default.Unregister(this);
         }
 
         [Fact]
@@ -65,7 +70,6 @@ namespace time_tracker.Tests
             var all = new ProjectController().GetAll(ProjectController.ProjectStatus.All);
             Assert.Equal(new[] { "Neu" }, all.Select(p => p.Name));
             Assert.Equal(0, all[0].Active);
-            Messenger.Default.Unregister(this);
         }
 
         [Fact]
@@ -82,7 +86,6 @@ namespace time_tracker.Tests
             Assert.Equal(new[] { new DateTime(2026, 3, 3), new DateTime(2026, 3, 2) }, all.Select(e => e.On));
             Assert.Equal(new[] { "Krank", "Urlaub" }, all.Select(e => e.Category.Name));
             Assert.Equal("Sommer", all[0].Note);
-            Messenger.Default.Unregister(this);
         }
 
         [Fact]
@@ -104,7 +107,6 @@ namespace time_tracker.Tests
             Assert.Equal(new[] { new DateTime(2026, 3, 2, 12, 0, 0), new DateTime(2026, 3, 2, 11, 0, 0) }, tasks.Select(t => t.To));
             Assert.All(tasks, t => Assert.Equal(new object[] { project.ID, 1, "Home" }, new object[] { t.Project.ID, t.Booked, t.Location }));
             Assert.Equal(id, tasks[1].ID);
-            Messenger.Default.Unregister(this);
         }
     }
 }
