@@ -24,6 +24,11 @@ namespace time_tracker.Tests
             Assert.Equal(DateTime.MinValue, running.To);
             Assert.Equal(project.ID, running.Project.ID);
 
+            // Editing the note of a running entry keeps it open.
+            running.Note = "Entwurf";
+            tasks.Update(running);
+            Assert.Equal(DateTime.MinValue, tasks.GetSingle(id).To);
+
             running.To = new DateTime(2026, 3, 2, 12, 45, 0);
             running.Note = "Workshop";
             Assert.Equal(id, tasks.Update(running));

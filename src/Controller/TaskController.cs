@@ -227,9 +227,14 @@ namespace time_tracker.Controller
                 command.CommandText = "update " + TableName + " set `From` = @from, `To` = @to, ProjectID = @projectId, Note = @note, Booked = @booked, Location = @location where ID = " + row.ID;
 
                 command.Parameters.Add("from", DbType.Int32).Value = Helper.Sqlite.DateTime2Timestamp(row.From);
-                // Unlike Insert, `To` is always converted here, so an open entry with `To` equal
-                // to DateTime.MinValue is stored as a timestamp and not as NULL.
-                command.Parameters.Add("to", DbType.Int32).Value = Helper.Sqlite.DateTime2Timestamp(row.To);
+                // As in Insert, an open entry with `To` equal to DateTime.MinValue is stored as NULL.
+                if (row.To != DateTime.MinValue)
+                {
+                    command.Parameters.Add("to", DbType.Int32).Value = Helper.Sqlite.DateTime2Timestamp(row.To);
+                } else
+                {
+                    command.Parameters.Add("to", DbType.Int32).Value = DBNull.Value;
+                }
                 command.Parameters.Add("note", DbType.String).Value = row.Note;
                 command.Parameters.Add("booked", DbType.Int32).Value = row.Booked;
                 if (row.Project == null)
