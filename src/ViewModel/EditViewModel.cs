@@ -626,6 +626,8 @@ namespace time_tracker.ViewModel
         private void deleteProject()
         {
             projectController.Delete(_SelectedProject);
+            // The reload keeps the old selection when no project is left, so it is cleared here.
+            SelectedProject = null;
             // Only the project list is reloaded here; the statistics are not refreshed after a
             // project delete.
             RaisePropertyChanged("Projects");
@@ -644,6 +646,8 @@ namespace time_tracker.ViewModel
         private void deleteTask()
         {
             taskController.Delete(_SelectedTask);
+            // The reload keeps the old selection when the filter shows no task, so it is cleared here.
+            SelectedTask = null;
             // After a delete the tasks, locations, projects and statistics are all reloaded.
             refreshTasks();
         }
@@ -661,6 +665,8 @@ namespace time_tracker.ViewModel
         private void deleteEvent()
         {
             eventController.Delete(_SelectedEvent);
+            // The reload keeps the old selection when no event is left, so it is cleared here.
+            SelectedEvent = null;
             refreshEvents();
         }
 
@@ -678,6 +684,7 @@ namespace time_tracker.ViewModel
         {
             if (SelectedTask != null)
             {
+                int booked = SelectedTask.Booked;
                 // Only the value 1 counts as booked. Any other value, including 0, becomes 1.
                 if (SelectedTask.Booked == 1)
                 {
@@ -694,6 +701,10 @@ namespace time_tracker.ViewModel
                 } catch (System.Exception ex)
                 {
                     System.Console.WriteLine(ex.Message);
+                    // The flag was not stored: the old value is put back and the error goes on to
+                    // the message box of the start.
+                    SelectedTask.Booked = booked;
+                    throw;
                 }
             }
         }

@@ -261,13 +261,15 @@ namespace time_tracker.ViewModel
                     Task task = new Task();
                     task.From = DateTime.Now;
                     task.Project = _SelectedProject;
-                    Param.taskId = taskController.Insert(task);
+                    int taskId = taskController.Insert(task);
 
-                    // Insert must return a positive ID. Zero or less is treated as an error code.
-                    if (Param.taskId <= 0)
+                    // Insert must return a positive ID. Zero or less is treated as an error code
+                    // and is not kept, so the next stamp can try again.
+                    if (taskId <= 0)
                     {
-                        throw new Exception("Fehler beim Hinzufügen der Zeit! Fehler Code: " + Param.taskId);
+                        throw new Exception("Fehler beim Hinzufügen der Zeit! Fehler Code: " + taskId);
                     }
+                    Param.taskId = taskId;
                 }
                 else
                 {
@@ -293,14 +295,14 @@ namespace time_tracker.ViewModel
                     if (!note.Equals(DEFAULT_NOTE)) {
                         task.Note = note;
                     }
-                    Param.taskId = taskController.Update(task);
+                    int taskId = taskController.Update(task);
 
 
                     // The return value of Update is checked the same way as the insert ID, and
-                    // zero or less raises an error.
-                    if (Param.taskId <= 0)
+                    // zero or less raises an error. The open task ID is kept for a retry.
+                    if (taskId <= 0)
                     {
-                        throw new Exception("Fehler beim Aktualisieren der Zeit! Fehler Code: " + Param.taskId);
+                        throw new Exception("Fehler beim Aktualisieren der Zeit! Fehler Code: " + taskId);
                     }
 
                     // Clearing the ID and the note readies the window for the next stamp.
