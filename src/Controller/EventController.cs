@@ -40,12 +40,12 @@ namespace time_tracker.Controller
                 // every event is returned, so GetAll() passes MinValue twice to mean no filter.
                 if (from > DateTime.MinValue && to > DateTime.MinValue && to >= from)
                 {
-                    var enDat = from.Date;
+                    var stDat = from.Date;
                     // The upper bound is midnight after 'to' and is compared with '<', so the
                     // whole last day is included, e.g. to = 3 March gives On < 4 March 00:00.
-                    var stDat = to.Date.AddDays(1);
+                    var enDat = to.Date.AddDays(1);
                     sql += " where ";
-                    sql += " `On` >= " + Sqlite.DateTime2Timestamp(enDat) + " and  `On` < " + Sqlite.DateTime2Timestamp(stDat) + " ";
+                    sql += " `On` >= " + Sqlite.DateTime2Timestamp(stDat) + " and  `On` < " + Sqlite.DateTime2Timestamp(enDat) + " ";
                 }
 
                 // Newest first, which the stats day loop does not rely on because it filters by

@@ -312,7 +312,7 @@ namespace time_tracker.Controller
         /// </summary>
         public List<string> GetLocations()
         {
-            List<String> row = new List<string>();
+            List<String> locations = new List<string>();
 
             using (SQLiteConnection connection = new SQLiteConnection())
             {
@@ -332,12 +332,12 @@ namespace time_tracker.Controller
                     String item = Convert.ToString(reader["Location"]);
                     if( !String.IsNullOrEmpty(item))
                     {
-                        row.Add(item);
+                        locations.Add(item);
                     }
                 }
             }
 
-            return row;
+            return locations;
         }
     }
 }
