@@ -67,7 +67,6 @@ namespace time_tracker.Controller
                     // The reader must be closed before the same command can run the insert.
                     reader.Close();
                     command.Parameters.Clear();
-                    string parameterValue = string.Empty;
                     // Inserting the default makes later reads find the row, so the default is
                     // written once per key.
                     foreach(var item in defaultValues)
@@ -219,8 +218,7 @@ namespace time_tracker.Controller
         /// <returns>setting value</returns>
         public int setIntParameter(string parameter, int wert)
         {
-            var stringWert = "";
-            stringWert = Convert.ToString(wert);
+            var stringWert = Convert.ToString(wert);
             setEinstellung(parameter, stringWert);
             return wert;
         }

@@ -93,9 +93,6 @@ namespace time_tracker.Controller
         /// </summary>
         private void getTasks()
         {
-            DateTime from = _from;
-            DateTime to = _to;
-
             _tasks = taskController.GetAll(_from, _to, false, false);
         }
 
@@ -104,9 +101,7 @@ namespace time_tracker.Controller
         /// </summary>
         private void getEvents()
         {
-            DateTime from = _from;
-            DateTime to = _to;
-            _events = eventController.GetAll(from, to);
+            _events = eventController.GetAll(_from, _to);
         }
 
         /// <summary>
@@ -143,11 +138,9 @@ namespace time_tracker.Controller
         {
             _statsByDay = new StatCollection();
 
-            DateTime c = DateTime.Now;
-
             StatRow view = null;
 
-            c = _to;
+            DateTime c = _to;
 
             // details view
             while (c >= _from)
@@ -156,11 +149,11 @@ namespace time_tracker.Controller
 
                 view.GroupKey = c.ToShortDateString();
 
-                var _tasks = filterTasks(c);
+                var dayTasks = filterTasks(c);
 
-                for (int t = 0; t < _tasks.Count; t++)
+                for (int t = 0; t < dayTasks.Count; t++)
                 {
-                    var task = _tasks.ElementAt(t);
+                    var task = dayTasks.ElementAt(t);
                     // Private projects count nowhere; tasks without a project count as attendance,
                     // others as project time.
                     if(task.Project == null || task.Project.Private != 1)
@@ -219,7 +212,7 @@ namespace time_tracker.Controller
                     }
                 }
 
-                view.Group = 0;
+                view.Group = (int)HelperEnums.STATS_GROUP.DAILY;
 
                 _statsByDay.Add(view);
 
@@ -255,7 +248,7 @@ namespace time_tracker.Controller
                     if (lastWeek != TimeCalc.getWeek(Convert.ToDateTime(row.GroupKey)))
                     {
                         // Die Woche wurde durch. Kommt die nächste
-                        week.Group = 1;
+                        week.Group = (int)HelperEnums.STATS_GROUP.WEEKLY;
                         _statsByWeek.Add(week);
 
                         lastWeek = TimeCalc.getWeek(Convert.ToDateTime(row.GroupKey));
@@ -273,7 +266,7 @@ namespace time_tracker.Controller
             // when there were no days.
             if (week != null)
             {
-                week.Group = 1;
+                week.Group = (int)HelperEnums.STATS_GROUP.WEEKLY;
                 _statsByWeek.Add(week);
             }
 
@@ -305,7 +298,7 @@ namespace time_tracker.Controller
                     if (lastMonth != Convert.ToDateTime(row.GroupKey).Month)
                     {
                         // Der Monat wurde durch. Kommt der nächste
-                        month.Group = 2;
+                        month.Group = (int)HelperEnums.STATS_GROUP.MONTHLY;
                         _statsByMonth.Add(month);
 
                         lastMonth = Convert.ToDateTime(row.GroupKey).Month;
@@ -323,7 +316,7 @@ namespace time_tracker.Controller
             // Adds the final month, which the loop never closes.
             if (month != null)
             {
-                month.Group = 2;
+                month.Group = (int)HelperEnums.STATS_GROUP.MONTHLY;
                 _statsByMonth.Add(month);
             }
         }
