@@ -106,7 +106,7 @@ namespace time_tracker.ViewModel
             // Stats compares this index with HelperEnums.STATS_GROUP, and SelectedStatsGroupStr
             // passes it to ElementAt. The list from Param.getStatsGroups must therefore have an
             // entry at every index used.
-            _SelectedStatsGroup = 1; // Woche als default setzen
+            _SelectedStatsGroup = (int)HelperEnums.STATS_GROUP.WEEKLY; // Woche als default setzen
         }
 
 
@@ -451,11 +451,11 @@ namespace time_tracker.ViewModel
             {
                 // Read from the SettingController on every get. The setter hands each change
                 // straight to it, with no separate save step.
-                return settings.getIntParameter("LUNCH_TIME");
+                return settings.getIntParameter(SettingController.LUNCH_TIME);
             }
             set
             {
-                settings.setIntParameter("LUNCH_TIME", value);
+                settings.setIntParameter(SettingController.LUNCH_TIME, value);
                 RaisePropertyChanged("Lunchtime");
             }
         }
@@ -464,11 +464,11 @@ namespace time_tracker.ViewModel
         {
             get
             {
-                return settings.getIntParameter("DAILY_WORKING_TIME");
+                return settings.getIntParameter(SettingController.DAILY_WORKING_TIME);
             }
             set
             {
-                settings.setIntParameter("DAILY_WORKING_TIME", value);
+                settings.setIntParameter(SettingController.DAILY_WORKING_TIME, value);
                 RaisePropertyChanged("DailyWorkingTime");
             }
         }
@@ -477,11 +477,11 @@ namespace time_tracker.ViewModel
         {
             get
             {
-                return settings.getBoolParameter("OPEN_AT_START");
+                return settings.getBoolParameter(SettingController.OPEN_AT_START);
             }
             set
             {
-                settings.setBoolParameter("OPEN_AT_START", value);
+                settings.setBoolParameter(SettingController.OPEN_AT_START, value);
                 RaisePropertyChanged("OpenAtStart");
             }
         }
@@ -490,11 +490,11 @@ namespace time_tracker.ViewModel
         {
             get
             {
-                return settings.getBoolParameter("TASK_SHOW_LOCATION");
+                return settings.getBoolParameter(SettingController.TASK_SHOW_LOCATION);
             }
             set
             {
-                settings.setBoolParameter("TASK_SHOW_LOCATION", value);
+                settings.setBoolParameter(SettingController.TASK_SHOW_LOCATION, value);
                 RaisePropertyChanged("TaskShowLocation");
             }
         }
